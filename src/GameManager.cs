@@ -77,6 +77,7 @@ public partial class GameManager : MonoBehaviour
 		lastLevelUnlocked = PlayerPrefs.GetInt("LastLevelUnlocked");
 		lastLevelAvailable = PlayerPrefs.GetInt("lastLevelAvailable");
 		deaths = PlayerPrefs.GetInt("deaths");
+		DoLeaderboard();
 	}
 
 	/// <summary>
@@ -120,6 +121,61 @@ public partial class GameManager : MonoBehaviour
 	public virtual System.Collections.IEnumerator Win()
 	{
 		yield return new UnityEngine.WaitForSeconds(1);
+		haswin = true;
+		youWinPanel.SetActive(true);
+		SetGUI(false);
+		PlayAudio("WinSound");
+		if (currentLevel + 1 > lastLevelUnlocked)
+		{
+				lastLevelUnlocked = currentLevel + 1;
+				PlayerPrefs.SetInt("LastLevelUnlocked", lastLevelUnlocked);
+		}
+	}
+
+	/// <summary>
+	/// Plays the level after the current one; past lastLevelAvailable there is none, so it goes
+	/// back to the menu.
+	/// </summary>
+	public virtual void LoadNextLevel()
+	{
+		youWinPanel.SetActive(false);
+		levels[((int) currentLevel)].SetActive(false);
+		if (currentLevel + 1 > lastLevelAvailable)
+		{
+				ButtonClicked("BackMenuButton");
+		}
+		else 
+		{
+				LevelClicked("BLevel_" + (currentLevel + 1));
+		}
+	}
+
+	/// <summary>
+	/// Called when the player's death animation ends; a tap then calls StartGame.
+	/// </summary>
+	public virtual void GameOver()
+	{
+		isGameOvered = true;
+		GameOverPanel.SetActive(true);
+		SetGUI(false);
+		PlayAudio("Death");
+		deaths++;
+		PlayerPrefs.SetInt("deaths", deaths);
+		CBBrain.CountAndCheck();
+	}
+
+	/// <summary>
+	/// Restarts after a game over: traps restored, the player back at the start, or in endless
+	/// mode at the last checkpoint.
+	/// </summary>
+	public virtual void StartGame()
+	{
+		isGameOvered = false;
+		GameOverPanel.SetActive(false);
+		RestoreTraps();
+		((PlayerBehavour) player.GetComponent(typeof(PlayerBehavour))).Respawn(new Vector3(((LevelCreator) ((MonoBehaviour) this).GetComponent(typeof(LevelCreator))).GetCheckPointPos(), 1, 0));
+		SetGUI(true);
+		PlayAudio("InGame1");
 	}
 
 	public virtual void ButtonClicked(string which)
@@ -149,6 +205,9 @@ public partial class GameManager : MonoBehaviour
 		}
 		if (which == "BackMenuButton")
 		{
+				// The best score is saved before ResetScore clears scoreEndless.
+				// It is saved first, before the start panel's endless label refreshes.
+				CheckIfSaveScore();
 				PlayAudio("Intro");
 				// Hides the current level object; currentLevel must index levels, and it stays 0
 				// in endless mode.
@@ -164,8 +223,6 @@ public partial class GameManager : MonoBehaviour
 				scoreLabelPanel.SetActive(false);
 				ChangeBackGround(1);
 				((LevelCreator) ((MonoBehaviour) this).GetComponent(typeof(LevelCreator))).CleanEndless();
-				// The best score is saved before ResetScore clears scoreEndless.
-				CheckIfSaveScore();
 				ResetScore();
 		}
 		if (which == "NextP")
@@ -451,18 +508,25 @@ public partial class GameManager : MonoBehaviour
 
 	public virtual void ShowLeaderBoard()
 	{
+			Social.ShowLeaderboardUI();
 	}
 
 	public virtual void DoLeaderboard()
 	{
+			Social.localUser.Authenticate(ProcessAuthentication);
 	}
 
 	public virtual void ProcessAuthentication(bool success)
 	{
+			if (success)
+			{
+					GamecenterIcon.SetActive(true);
+			}
 	}
 
 	public virtual void reportScoreToBoard()
 	{
+			Social.ReportScore(PlayerPrefs.GetInt("endlessScore"), currentBoard, ReportScore);
 	}
 
 	public virtual void ReportScore(bool success)

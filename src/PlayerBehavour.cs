@@ -236,6 +236,17 @@ public class PlayerBehavour : MonoBehaviour
 		}
 
 		/// <summary>
+		/// Touching a checkpoint saves it, for the next restart in endless mode.
+		/// </summary>
+		public virtual void OnTriggerEnter2D(Collider2D other)
+		{
+				if (other.GetComponent(typeof(CheckPointEndless)))
+				{
+						((LevelCreator) GameObject.FindGameObjectWithTag("GameManager").GetComponent(typeof(LevelCreator))).SaveCheckPoint(other.transform.position);
+				}
+		}
+
+		/// <summary>
 		/// Resets movement flags so no input or fall carries over from before the respawn.
 		/// </summary>
 		public virtual void Respawn(Vector3 pos)

@@ -72,6 +72,21 @@ public class TrapScript : MonoBehaviour
 			player.transform.position = Vector3.Lerp(tempPos, new Vector3(tempPos.x, -2, tempPos.z), t);
 			yield return new WaitForSeconds(0.005f);	
 		}
+		((GameManager) GameObject.FindGameObjectWithTag("GameManager").GetComponent(typeof(GameManager))).GameOver();
+	}
+
+	/// <summary>
+	/// Puts the trap back as Start found it, untipped, and arms it again.
+	/// </summary>
+	public void RestoreTrap ()
+	{
+		transform.position = startPos;
+		transform.localEulerAngles = Vector3.zero;
+		if (whatIsThis == "Fall")
+		{
+			GetComponent<Animator>().enabled = false;
+		}
+		wasTriggered = false;
 	}
 
 }
