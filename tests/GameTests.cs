@@ -156,6 +156,18 @@ public class GameTests
 	}
 
 	[Fact]
+	public void AFallTrapRunsItsAnimatorInsteadOfTipping()
+	{
+		Play("click StartGameButton", "click BLevel_1");
+		Find("Trap").GetComponent<TrapScript>().whatIsThis = "Fall";
+		Play("press RightButton", "wait 40", "click JumpButton", "wait 120");
+		Assert.True(Find("Trap").GetComponent<Animator>().enabled && Game.manager.isGameOvered);
+		Assert.Equal(0, Find("Trap").transform.localEulerAngles.z);
+		Play("tap");
+		Assert.False(Find("Trap").GetComponent<Animator>().enabled);
+	}
+
+	[Fact]
 	public void TheEndFlagWinsAndATapLoadsTheNextLevel()
 	{
 		Play("click StartGameButton", "click BLevel_1", "press LeftButton", "wait 35", "release LeftButton", "wait 40");
