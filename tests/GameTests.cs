@@ -190,6 +190,7 @@ public class GameTests
 	[Fact]
 	public void EndlessBuildsBlocksAsThePlayerGoesAndSavesTheBestScore()
 	{
+		// With this seed the run gets past the first block's creation trigger.
 		UnityEngine.Random.InitState(1);
 		LevelCreator creator = Game.manager.GetComponent<LevelCreator>();
 		Play("click EndLessButton");
@@ -208,6 +209,7 @@ public class GameTests
 	[Fact]
 	public void ATouchedCheckpointIsWhereEndlessRestarts()
 	{
+		// With this seed the run passes twenty traps, touches the checkpoint, then meets a trap.
 		UnityEngine.Random.InitState(345);
 		Play("click EndLessButton");
 		RunRight(() => false);
