@@ -95,9 +95,17 @@ public static class Game
 		return "";
 	}
 
+	/// <summary>
+	/// The active object of that name, else an inactive one.
+	/// </summary>
+	public static GameObject Find(string name)
+	{
+		return GameObject.Find(name) ?? Engine.objects.Find(found => found.name == name);
+	}
+
 	private static string Show(string name)
 	{
-		GameObject shown = GameObject.Find(name) ?? Engine.objects.Find(found => found.name == name);
+		GameObject shown = Find(name);
 		if (shown == null)
 		{
 			return "no " + name + "\n";

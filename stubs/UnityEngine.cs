@@ -639,7 +639,7 @@ namespace UnityEngine
 			{
 				foreach (Component component in made.components.ToArray())
 				{
-					if (made.activeInHierarchy && !(component is MonoBehaviour && ((MonoBehaviour) component).awake))
+					if (made.activeInHierarchy && !(component is MonoBehaviour script && script.awake))
 					{
 						Wake(component);
 					}

@@ -33,7 +33,7 @@ public class GameTests
 
 	private static GameObject Find(string name)
 	{
-		return Engine.objects.Find(found => found.name == name && found.activeInHierarchy) ?? Engine.objects.Find(found => found.name == name);
+		return Game.Find(name);
 	}
 
 	private static Vector3 At(string name)
