@@ -83,7 +83,7 @@ public partial class GameManager : MonoBehaviour
 	/// <summary>
 	/// After a game over or a win, any touch or left click restarts or moves to the next level.
 	/// </summary>
-	public virtual void FixedUpdate()
+	public virtual void Update()
 	{
 		if (isGameOvered)
 		{

@@ -60,6 +60,7 @@ public class LevelCreator : MonoBehaviour
 				int index2 = 0;
 				for (j = 0; j <= 8; j++)
 				{
+						shouldInsTrap = false;
 						// Range with ints excludes the upper bound, so num is 0..4 and the inner
 						// loop runs num+1 tiles.
 						num = UnityEngine.Random.Range(0, 5);

@@ -207,15 +207,15 @@ public class PlayerBehavour : MonoBehaviour
 
 		public virtual void ChangeBehavour(string which, object what)
 		{
-				// A side held blocked keeps its previous go flag until the block clears.
-				if (!blockLeft)
+				// A press on a blocked side is ignored; a release always clears the go flag.
+				if (!blockLeft || !((bool) what))
 				{
 						if (which == "LeftButton")
 						{
 								goLeft = ((bool) what);
 						}
 				}
-				if (!blockRight)
+				if (!blockRight || !((bool) what))
 				{
 						if (which == "RightButton")
 						{
@@ -256,6 +256,8 @@ public class PlayerBehavour : MonoBehaviour
 				goLeft = false;
 				goRight = false;
 				applyPhysics = false;
+				shouldJump = false;
+				isJumping = false;
 				allowJumpButton = true;
 				blockLeft = false;
 				blockRight = false;

@@ -106,6 +106,13 @@ public class GameTests
 	}
 
 	[Fact]
+	public void LettingGoAgainstTheBlockStopsThePlayerOnceAJumpClearsIt()
+	{
+		Play("click StartGameButton", "click BLevel_1", "press RightButton", "wait 40", "release RightButton", "click JumpButton", "wait 40");
+		Assert.Equal(new Vector3(1.28f, 1, 0).ToString(), At("Player").ToString());
+	}
+
+	[Fact]
 	public void JumpStartsFromTheGroundOnlyAndACeilingEndsTheRise()
 	{
 		Play("click StartGameButton", "click BLevel_1", "click JumpButton", "wait 10", "click JumpButton", "wait 10");
