@@ -14,7 +14,7 @@ public class ChartBoostBrain : MonoBehaviour
 				// be displayed as soon as this object is enabled.
 				Chartboost.CBBinding.init("YOUR_CHARTBOOST_APP_ID", "YOUR_CHARTBOOST_APP_SIGNATURE");
 				Chartboost.CBBinding.cacheInterstitial("default");
-				if ((((object) typeof(Chartboost.CBBinding)) != null))
+				if (typeof(Chartboost.CBBinding) != null)
 				{
 						this.ShowNew();
 				}
@@ -50,7 +50,7 @@ public class ChartBoostBrain : MonoBehaviour
 		public virtual void ShowNew()
 		{
 				MonoBehaviour.print("showingAd");
-				if ((((object) typeof(Chartboost.CBBinding)) != null))
+				if (typeof(Chartboost.CBBinding) != null)
 				{
 						Chartboost.CBBinding.showInterstitial("default");
 				}

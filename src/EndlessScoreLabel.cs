@@ -13,7 +13,7 @@ public class EndlessScoreLabel : MonoBehaviour
 				// Reads the saved best endless score; the key gives 0 when it has never been
 				// saved.
 				MonoBehaviour.print(PlayerPrefs.GetInt("endlessScore"));
-				((UILabel) ((MonoBehaviour) this).GetComponent(typeof(UILabel))).text = ("Endless\nScore:" + PlayerPrefs.GetInt("endlessScore"));
+				((UILabel) GetComponent(typeof(UILabel))).text = ("Endless\nScore:" + PlayerPrefs.GetInt("endlessScore"));
 		}
 
 		/// <summary>
@@ -21,6 +21,6 @@ public class EndlessScoreLabel : MonoBehaviour
 		/// </summary>
 		public virtual void OnEnable()
 		{
-				((UILabel) ((MonoBehaviour) this).GetComponent(typeof(UILabel))).text = ("Endless\nScore:" + PlayerPrefs.GetInt("endlessScore"));
+				((UILabel) GetComponent(typeof(UILabel))).text = ("Endless\nScore:" + PlayerPrefs.GetInt("endlessScore"));
 		}
 }

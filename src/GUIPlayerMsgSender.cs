@@ -19,11 +19,11 @@ public class GUIPlayerMsgSender : MonoBehaviour
 				{
 						// The GameObject name must match a button name checked in ChangeBehavour,
 						// such as "LeftButton".
-						player.ChangeBehavour(((UnityEngine.Object) this).name, ((System.Object) true));
+						player.ChangeBehavour(name, true);
 				}
 				else 
 				{
-						player.ChangeBehavour(((UnityEngine.Object) this).name, ((System.Object) false));
+						player.ChangeBehavour(name, false);
 				}
 		}
 
@@ -39,6 +39,6 @@ public class GUIPlayerMsgSender : MonoBehaviour
 		public virtual void OnDisable()
 		{
 				pressed = false;
-				player.ChangeBehavour(((UnityEngine.Object) this).name, ((System.Object) false));
+				player.ChangeBehavour(name, false);
 		}
 }

@@ -93,7 +93,7 @@ public partial class GameManager : MonoBehaviour
 			}
 			else 
 			{
-				if ((((bool) (Input.GetMouseButtonDown(0)))))
+				if (Input.GetMouseButtonDown(0))
 				{
 					StartGame();
 				}
@@ -109,7 +109,7 @@ public partial class GameManager : MonoBehaviour
 			}
 			else 
 			{
-				if ((((bool) (Input.GetMouseButtonDown(0)))))
+				if (Input.GetMouseButtonDown(0))
 				{
 						haswin = false;
 						LoadNextLevel();
@@ -139,7 +139,7 @@ public partial class GameManager : MonoBehaviour
 	public virtual void LoadNextLevel()
 	{
 		youWinPanel.SetActive(false);
-		levels[((int) currentLevel)].SetActive(false);
+		levels[currentLevel].SetActive(false);
 		if (currentLevel + 1 > lastLevelAvailable)
 		{
 				ButtonClicked("BackMenuButton");
@@ -173,7 +173,7 @@ public partial class GameManager : MonoBehaviour
 		isGameOvered = false;
 		GameOverPanel.SetActive(false);
 		RestoreTraps();
-		((PlayerBehavour) player.GetComponent(typeof(PlayerBehavour))).Respawn(new Vector3(((LevelCreator) ((MonoBehaviour) this).GetComponent(typeof(LevelCreator))).GetCheckPointPos(), 1, 0));
+		((PlayerBehavour) player.GetComponent(typeof(PlayerBehavour))).Respawn(new Vector3(((LevelCreator) GetComponent(typeof(LevelCreator))).GetCheckPointPos(), 1, 0));
 		SetGUI(true);
 		PlayAudio("InGame1");
 	}
@@ -211,7 +211,7 @@ public partial class GameManager : MonoBehaviour
 				PlayAudio("Intro");
 				// Hides the current level object; currentLevel must index levels, and it stays 0
 				// in endless mode.
-				levels[((int) currentLevel)].SetActive(false);
+				levels[currentLevel].SetActive(false);
 				levelSelectorPanel.SetActive(false);
 				startPanel.SetActive(true);
 				gameText.SetActive(true);
@@ -222,7 +222,7 @@ public partial class GameManager : MonoBehaviour
 				pauseMenuPanel.SetActive(false);
 				scoreLabelPanel.SetActive(false);
 				ChangeBackGround(1);
-				((LevelCreator) ((MonoBehaviour) this).GetComponent(typeof(LevelCreator))).CleanEndless();
+				((LevelCreator) GetComponent(typeof(LevelCreator))).CleanEndless();
 				ResetScore();
 		}
 		if (which == "NextP")
@@ -230,17 +230,17 @@ public partial class GameManager : MonoBehaviour
 				// Pages forward by 10 only if the last label plus 10 stays within
 				// lastLevelAvailable. Example: labels 1..10 with limit 20 go to 11..20, and a
 				// further press is refused.
-				if (int.Parse(((UILabel) levelLabels[9]).text) + 10 <= PlayerPrefs.GetInt("lastLevelAvailable"))
+				if (int.Parse(levelLabels[9].text) + 10 <= PlayerPrefs.GetInt("lastLevelAvailable"))
 				{
 						int i = 0;
 						for (k = 0; k < 10; k++)
 						{
 								// Button names get rewritten as "BLevel_<n>" because LevelClicked
 								// reads the level number from the name.
-								i = int.Parse(((UILabel) levelLabels[((int) k)]).text);
+								i = int.Parse(levelLabels[k].text);
 								i += 10;
-								levelLabels[((int) k)].text = ("" + i);
-								((UnityEngine.Object) levelButtons[((int) k)]).name = ("BLevel_" + i);
+								levelLabels[k].text = ("" + i);
+								levelButtons[k].name = ("BLevel_" + i);
 						}
 						// The selector panel is toggled off and on so it shows the changed labels.
 						levelSelectorPanel.SetActive(false);
@@ -256,15 +256,15 @@ public partial class GameManager : MonoBehaviour
 		{
 				// Pages back only while the first label is above 1, so labels never go to 0 or
 				// below.
-				if (int.Parse(((UILabel) levelLabels[0]).text) - 1 > 0)
+				if (int.Parse(levelLabels[0].text) - 1 > 0)
 				{
 						int i = 0;
 						for (k = 0; k < 10; k++)
 						{
-								i = int.Parse(((UILabel) levelLabels[((int) k)]).text);
+								i = int.Parse(levelLabels[k].text);
 								i -= 10;
-								((UILabel) levelLabels[((int) k)]).text = ("" + i);
-								((UnityEngine.Object) levelButtons[((int) k)]).name = ("BLevel_" + i);
+								levelLabels[k].text = ("" + i);
+								levelButtons[k].name = ("BLevel_" + i);
 						}
 						levelSelectorPanel.SetActive(false);
 						levelSelectorPanel.SetActive(true);
@@ -282,7 +282,7 @@ public partial class GameManager : MonoBehaviour
 				startPanel.SetActive(false);
 				SetGUI(true);
 				gameText.SetActive(false);
-				((LevelCreator) ((MonoBehaviour) this).GetComponent(typeof(LevelCreator))).StartToCreate();
+				((LevelCreator) GetComponent(typeof(LevelCreator))).StartToCreate();
 				player.SetActive(true);
 				pausePanel.SetActive(true);
 				PlayAudio("InGame1");
@@ -302,7 +302,7 @@ public partial class GameManager : MonoBehaviour
 		}
 		if (which == "FInvite")
 		{
-				faceBrain.BroadcastMessage("InviteFriends", ((System.Object) faceBrain));
+				faceBrain.BroadcastMessage("InviteFriends", faceBrain);
 		}
 		if (which == "FLogin")
 		{
@@ -362,7 +362,7 @@ public partial class GameManager : MonoBehaviour
 		levels[int.Parse(array[1])].SetActive(true);
 		currentLevel = int.Parse(array[1]);
 		((PlayerBehavour) player.GetComponent(typeof(PlayerBehavour))).Respawn(new Vector3(0, 1, 0));
-		ChangeBackGround(((int) currentLevel));
+		ChangeBackGround(currentLevel);
 		levelSelectorPanel.SetActive(false);
 		SetGUI(true);
 		player.SetActive(true);
@@ -467,10 +467,10 @@ public partial class GameManager : MonoBehaviour
 		GameObject gameObject = null;
 		int i = 0;
 		GameObject[] array2 = array;
-		int num = ((int) array2.Length);
+		int num = array2.Length;
 		while (i < num)
 		{
-				gameObject = array2[((int) i)];
+				gameObject = array2[i];
 				((TrapScript) gameObject.GetComponent(typeof(TrapScript))).RestoreTrap();
 				i++;
 		}

@@ -13,6 +13,6 @@ public class GameManagerButtons : MonoBehaviour
 		/// </summary>
 		public virtual void OnClick()
 		{
-				manager.ButtonClicked(((UnityEngine.Object) this).name);
+				manager.ButtonClicked(name);
 		}
 }

@@ -15,7 +15,7 @@ public class JumpButton : MonoBehaviour
 		{
 				if (isPressed)
 				{
-						player.ChangeBehavour(((UnityEngine.Object) this).name, ((System.Object) true));
+						player.ChangeBehavour(name, true);
 				}
 		}
 }

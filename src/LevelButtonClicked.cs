@@ -13,6 +13,6 @@ public class LevelButtonClicked : MonoBehaviour
 		/// </summary>
 		public virtual void OnClick()
 		{
-				manager.LevelClicked(((UnityEngine.Object) this).name);
+				manager.LevelClicked(name);
 		}
 }

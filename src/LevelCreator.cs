@@ -32,14 +32,14 @@ public class LevelCreator : MonoBehaviour
 		/// </summary>
 		public virtual void StartToCreate()
 		{
-			((GameManager) ((MonoBehaviour) this).GetComponent(typeof(GameManager))).isInEndless = true;
-			if ((((bool) (endlessParent))))
+			((GameManager) GetComponent(typeof(GameManager))).isInEndless = true;
+			if (endlessParent)
 			{
 				CreateABlock();
 			}
 			else 
 			{
-					endlessParent = ((GameObject) GameObject.Instantiate(((UnityEngine.Object) endlessPrefab), new Vector3(0, 0, 0), Quaternion.Euler(0, 0, 0)));
+					endlessParent = ((GameObject) GameObject.Instantiate(endlessPrefab, new Vector3(0, 0, 0), Quaternion.Euler(0, 0, 0)));
 					CreateABlock();
 			}
 		}
@@ -79,7 +79,7 @@ public class LevelCreator : MonoBehaviour
 								num2 = UnityEngine.Random.Range(1, 5);
 								if (num2 > 2)
 								{
-										instGameObject = ((GameObject) GameObject.Instantiate(((UnityEngine.Object) textures[1]), new Vector3(((float) xPos) + 0.5f, 0.7f, 0), Quaternion.Euler(0, 0, 0)));
+										instGameObject = ((GameObject) GameObject.Instantiate(textures[1], new Vector3(xPos + 0.5f, 0.7f, 0), Quaternion.Euler(0, 0, 0)));
 										instGameObject.transform.parent = endlessParent.transform;
 								}
 								if (shouldInsTrap && index2 == i)
@@ -89,22 +89,22 @@ public class LevelCreator : MonoBehaviour
 									// index matches again in that segment.
 									if (trapInstantiated < 20)
 									{
-											instGameObject = ((GameObject) GameObject.Instantiate(((UnityEngine.Object) GroundTraps[0]),
-									                                                      new Vector3(((float) xPos), 0, 0), Quaternion.Euler(0, 0, 0)));
+											instGameObject = ((GameObject) GameObject.Instantiate(GroundTraps[0],
+									                                                      new Vector3(xPos, 0, 0), Quaternion.Euler(0, 0, 0)));
 											instGameObject.transform.parent = endlessParent.transform;
 											shouldInsTrap = false;
 											trapInstantiated += 1;
 									}
 									else 
 									{
-										instGameObject = ((GameObject) GameObject.Instantiate(((UnityEngine.Object) checkPointPrefab),
-										                                                      new Vector3(((float) xPos + 0.6f), 2, 0), Quaternion.Euler(0, 0, 0)));
+										instGameObject = ((GameObject) GameObject.Instantiate(checkPointPrefab,
+										                                                      new Vector3(xPos + 0.6f, 2, 0), Quaternion.Euler(0, 0, 0)));
 										instGameObject.transform.parent = endlessParent.transform;
 										trapInstantiated = 0;
 									}
 								}
-								instGameObject = ((GameObject) GameObject.Instantiate(((UnityEngine.Object) textures[((int) index)]),
-								                                                      new Vector3(((float) xPos), 0, 0), Quaternion.Euler(0, 0, 0)));
+								instGameObject = ((GameObject) GameObject.Instantiate(textures[index],
+								                                                      new Vector3(xPos, 0, 0), Quaternion.Euler(0, 0, 0)));
 								instGameObject.transform.parent = endlessParent.transform;
 								xPos++;
 						}
@@ -112,13 +112,13 @@ public class LevelCreator : MonoBehaviour
 						// block.
 						if (j == 4)
 						{
-								gameObject = ((GameObject) GameObject.Instantiate(((UnityEngine.Object) triggerPrefab),
-								                                                      new Vector3(((float) xPos), 0, 0),
+								gameObject = ((GameObject) GameObject.Instantiate(triggerPrefab,
+								                                                      new Vector3(xPos, 0, 0),
 								                                                      Quaternion.Euler(0, 0, 0)));
 								gameObject.transform.parent = endlessParent.transform;
 						}
-					gameObject = ((GameObject) GameObject.Instantiate(((UnityEngine.Object) triggerScorePrefab),
-					                                                      new Vector3(((float) xPos + 0.5f), 0, 0),
+					gameObject = ((GameObject) GameObject.Instantiate(triggerScorePrefab,
+					                                                      new Vector3(xPos + 0.5f, 0, 0),
 					                                                      Quaternion.Euler(0, 0, 0)));
 					gameObject.transform.parent = endlessParent.transform;
 						xPos++;
@@ -151,10 +151,10 @@ public class LevelCreator : MonoBehaviour
 		/// </summary>
 		public virtual void CleanEndless()
 		{
-				GameObject.Destroy(((UnityEngine.Object) endlessParent));
+				GameObject.Destroy(endlessParent);
 				xPos = 5;
 				isCheckPointed = false;
 				CheckPointPos = Vector3.zero;
-				((GameManager) ((MonoBehaviour) this).GetComponent(typeof(GameManager))).isInEndless = false;
+				((GameManager) GetComponent(typeof(GameManager))).isInEndless = false;
 		}
 }

@@ -43,11 +43,11 @@ public class MobMoverScript : MonoBehaviour
 								counter++;
 								if (counter % 2 == 0)
 								{
-										((SpriteRenderer) ((MonoBehaviour) this).GetComponent(typeof(SpriteRenderer))).sprite = normalSprite;
+										((SpriteRenderer) GetComponent(typeof(SpriteRenderer))).sprite = normalSprite;
 								}
 								if (counter % 2 != 0)
 								{
-										((SpriteRenderer) ((MonoBehaviour) this).GetComponent(typeof(SpriteRenderer))).sprite = moveSprite;
+										((SpriteRenderer) GetComponent(typeof(SpriteRenderer))).sprite = moveSprite;
 								}
 								transform.Translate(- transAmount, 0, 0);
 								yield return new UnityEngine.WaitForSeconds(time);
@@ -61,11 +61,11 @@ public class MobMoverScript : MonoBehaviour
 								counter++;
 								if (counter % 2 == 0)
 								{
-										((SpriteRenderer) ((MonoBehaviour) this).GetComponent(typeof(SpriteRenderer))).sprite = normalSprite;
+										((SpriteRenderer) GetComponent(typeof(SpriteRenderer))).sprite = normalSprite;
 								}
 								if (counter % 2 != 0)
 								{
-										((SpriteRenderer) ((MonoBehaviour) this).GetComponent(typeof(SpriteRenderer))).sprite = moveSprite;
+										((SpriteRenderer) GetComponent(typeof(SpriteRenderer))).sprite = moveSprite;
 								}
 								transform.Translate(- transAmount, 0, 0);
 								yield return new UnityEngine.WaitForSeconds(time);

@@ -58,11 +58,11 @@ public class PlayerBehavour : MonoBehaviour
 								j++;
 								if (j < 5)
 								{
-										((SpriteRenderer) ((MonoBehaviour) this).GetComponent(typeof(SpriteRenderer))).sprite = moverenderer;
+										((SpriteRenderer) GetComponent(typeof(SpriteRenderer))).sprite = moverenderer;
 								}
 								if (j > 5 && j < 10)
 								{
-										((SpriteRenderer) ((MonoBehaviour) this).GetComponent(typeof(SpriteRenderer))).sprite = stoprenderer;
+										((SpriteRenderer) GetComponent(typeof(SpriteRenderer))).sprite = stoprenderer;
 								}
 								if (j > 10)
 								{
@@ -86,11 +86,11 @@ public class PlayerBehavour : MonoBehaviour
 								j++;
 								if (j < 5)
 								{
-										((SpriteRenderer) ((MonoBehaviour) this).GetComponent(typeof(SpriteRenderer))).sprite = moverenderer;
+										((SpriteRenderer) GetComponent(typeof(SpriteRenderer))).sprite = moverenderer;
 								}
 								if (j > 5 && j < 10)
 								{
-										((SpriteRenderer) ((MonoBehaviour) this).GetComponent(typeof(SpriteRenderer))).sprite = stoprenderer;
+										((SpriteRenderer) GetComponent(typeof(SpriteRenderer))).sprite = stoprenderer;
 								}
 								if (j > 10)
 								{
@@ -171,7 +171,7 @@ public class PlayerBehavour : MonoBehaviour
 				bool temp20 = false;
 				bool temp21 = false;
 				bool temp22 = false;
-				if ((((bool) (Physics2D.Raycast(new Vector3(transform.position.x + xdelta1, transform.position.y + ydelta1, transform.position.z), new Vector3(dirx, diry, 0), dist)))))
+				if (Physics2D.Raycast(new Vector3(transform.position.x + xdelta1, transform.position.y + ydelta1, transform.position.z), new Vector3(dirx, diry, 0), dist))
 				{
 					temp20 = true;
 				}
@@ -179,7 +179,7 @@ public class PlayerBehavour : MonoBehaviour
 				{
 					temp20 = false;
 				}
-				if ((((bool) (Physics2D.Raycast(new Vector3(transform.position.x + xdelta2, transform.position.y + ydelta2, transform.position.z), new Vector3(dirx, diry, 0), dist)))))
+				if (Physics2D.Raycast(new Vector3(transform.position.x + xdelta2, transform.position.y + ydelta2, transform.position.z), new Vector3(dirx, diry, 0), dist))
 				{
 					temp21 = true;
 				}
@@ -187,7 +187,7 @@ public class PlayerBehavour : MonoBehaviour
 				{
 					temp21 = false;
 				}
-				if ((((bool) (Physics2D.Raycast(new Vector3(transform.position.x + xdelta3, transform.position.y + ydelta3, transform.position.z), new Vector3(dirx, diry, 0), dist)))))
+				if (Physics2D.Raycast(new Vector3(transform.position.x + xdelta3, transform.position.y + ydelta3, transform.position.z), new Vector3(dirx, diry, 0), dist))
 				{
 					temp22 = true;
 				}

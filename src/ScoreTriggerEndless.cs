@@ -7,7 +7,7 @@ public class ScoreTriggerEndless : MonoBehaviour
 	{
 		// Only the player scores; the trigger then destroys itself, scoring once.
 		if ((other.tag == "Player")) {
-			(((GameManager)(GameObject.FindGameObjectWithTag("GameManager").GetComponent(typeof(GameManager))))).AddScoreEndless();
+			((GameManager) GameObject.FindGameObjectWithTag("GameManager").GetComponent(typeof(GameManager))).AddScoreEndless();
 			GameObject.Destroy(gameObject);
 		}
 	

@@ -7,7 +7,7 @@ public class TriggerEndless : MonoBehaviour
 	{
 		// Player only; destroying the trigger keeps it to one new block.
 		if ((other.tag == "Player")) {
-			(((LevelCreator)(GameObject.FindGameObjectWithTag("GameManager").GetComponent(typeof(LevelCreator))))).CreateABlock();
+			((LevelCreator) GameObject.FindGameObjectWithTag("GameManager").GetComponent(typeof(LevelCreator))).CreateABlock();
 			GameObject.Destroy(gameObject);
 		}
 	
