@@ -354,8 +354,7 @@ public partial class GameManager : MonoBehaviour
 	/// </summary>
 	public virtual void LevelClicked(string which)
 	{
-		string[] array = null;
-		array = which.Split(new char[]
+		string[] array = which.Split(new char[]
 		{
 			'_'
 		});
@@ -462,16 +461,11 @@ public partial class GameManager : MonoBehaviour
 	/// </summary>
 	public virtual void RestoreTraps()
 	{
-		GameObject[] array = null;
-		array = GameObject.FindGameObjectsWithTag("Trap");
-		GameObject gameObject = null;
+		GameObject[] array = GameObject.FindGameObjectsWithTag("Trap");
 		int i = 0;
-		GameObject[] array2 = array;
-		int num = array2.Length;
-		while (i < num)
+		while (i < array.Length)
 		{
-				gameObject = array2[i];
-				((TrapScript) gameObject.GetComponent(typeof(TrapScript))).RestoreTrap();
+				((TrapScript) array[i].GetComponent(typeof(TrapScript))).RestoreTrap();
 				i++;
 		}
 	}

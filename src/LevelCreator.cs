@@ -56,7 +56,6 @@ public class LevelCreator : MonoBehaviour
 				int index = 0;
 				GameObject instGameObject = null;
 				GameObject gameObject = null;
-				index = 0;
 				int index2 = 0;
 				for (j = 0; j <= 8; j++)
 				{
@@ -73,10 +72,9 @@ public class LevelCreator : MonoBehaviour
 						}
 						for (i = 0; i <= num; i++)
 						{
-								int num2 = 0;
 								// Values 3 or 4 out of 1..4 add an upper tile, about half the
 								// time.
-								num2 = UnityEngine.Random.Range(1, 5);
+								int num2 = UnityEngine.Random.Range(1, 5);
 								if (num2 > 2)
 								{
 										instGameObject = ((GameObject) GameObject.Instantiate(textures[1], new Vector3(xPos + 0.5f, 0.7f, 0), Quaternion.Euler(0, 0, 0)));

@@ -32,10 +32,9 @@ public class MobMoverScript : MonoBehaviour
 		/// </summary>
 		public virtual System.Collections.IEnumerator Move()
 		{
-				bool temp0 = true;
 				// The loop ends only after shouldDo turns false, and it can finish the current
 				// step first. OnEnable starts a new coroutine each time.
-				while (shouldDo == temp0)
+				while (shouldDo)
 				{
 						counter++;
 						for (i = 0; i <= 5; i++)

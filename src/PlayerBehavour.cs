@@ -168,41 +168,10 @@ public class PlayerBehavour : MonoBehaviour
 				Debug.DrawRay(new Vector3(transform.position.x + xdelta1, transform.position.y + ydelta1, transform.position.z), new Vector3(dirx * dist, diry * dist, 0), Color.white);
 				Debug.DrawRay(new Vector3(transform.position.x + xdelta2, transform.position.y + ydelta2, transform.position.z), new Vector3(dirx * dist, diry * dist, 0), Color.white);
 				Debug.DrawRay(new Vector3(transform.position.x + xdelta3, transform.position.y + ydelta3, transform.position.z), new Vector3(dirx * dist, diry * dist, 0), Color.white);
-				bool temp20 = false;
-				bool temp21 = false;
-				bool temp22 = false;
-				if (Physics2D.Raycast(new Vector3(transform.position.x + xdelta1, transform.position.y + ydelta1, transform.position.z), new Vector3(dirx, diry, 0), dist))
-				{
-					temp20 = true;
-				}
-				else 
-				{
-					temp20 = false;
-				}
-				if (Physics2D.Raycast(new Vector3(transform.position.x + xdelta2, transform.position.y + ydelta2, transform.position.z), new Vector3(dirx, diry, 0), dist))
-				{
-					temp21 = true;
-				}
-				else 
-				{
-					temp21 = false;
-				}
-				if (Physics2D.Raycast(new Vector3(transform.position.x + xdelta3, transform.position.y + ydelta3, transform.position.z), new Vector3(dirx, diry, 0), dist))
-				{
-					temp22 = true;
-				}
-				else 
-				{
-					temp22 = false;
-				}
-				if (temp20 || temp21 || temp22)
-				{
-					return true;
-				}
-				else 
-				{
-					return false;
-				}
+				bool hit1 = Physics2D.Raycast(new Vector3(transform.position.x + xdelta1, transform.position.y + ydelta1, transform.position.z), new Vector3(dirx, diry, 0), dist);
+				bool hit2 = Physics2D.Raycast(new Vector3(transform.position.x + xdelta2, transform.position.y + ydelta2, transform.position.z), new Vector3(dirx, diry, 0), dist);
+				bool hit3 = Physics2D.Raycast(new Vector3(transform.position.x + xdelta3, transform.position.y + ydelta3, transform.position.z), new Vector3(dirx, diry, 0), dist);
+				return hit1 || hit2 || hit3;
 		}
 
 		public virtual void ChangeBehavour(string which, object what)
