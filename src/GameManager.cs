@@ -354,12 +354,12 @@ public partial class GameManager : MonoBehaviour
 	/// </summary>
 	public virtual void LevelClicked(string which)
 	{
-		string[] array = which.Split(new char[]
+		string[] parts = which.Split(new char[]
 		{
 			'_'
 		});
-		levels[int.Parse(array[1])].SetActive(true);
-		currentLevel = int.Parse(array[1]);
+		levels[int.Parse(parts[1])].SetActive(true);
+		currentLevel = int.Parse(parts[1]);
 		((PlayerBehavour) player.GetComponent(typeof(PlayerBehavour))).Respawn(new Vector3(0, 1, 0));
 		ChangeBackGround(currentLevel);
 		levelSelectorPanel.SetActive(false);
@@ -461,11 +461,11 @@ public partial class GameManager : MonoBehaviour
 	/// </summary>
 	public virtual void RestoreTraps()
 	{
-		GameObject[] array = GameObject.FindGameObjectsWithTag("Trap");
+		GameObject[] traps = GameObject.FindGameObjectsWithTag("Trap");
 		int i = 0;
-		while (i < array.Length)
+		while (i < traps.Length)
 		{
-				((TrapScript) array[i].GetComponent(typeof(TrapScript))).RestoreTrap();
+				((TrapScript) traps[i].GetComponent(typeof(TrapScript))).RestoreTrap();
 				i++;
 		}
 	}

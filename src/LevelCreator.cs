@@ -52,35 +52,35 @@ public class LevelCreator : MonoBehaviour
 		public virtual void CreateABlock()
 		{
 				MonoBehaviour.print("Blocking");
-				int num = 0;
-				int index = 0;
+				int lastTile = 0;
+				int groundTexture = 0;
 				GameObject instGameObject = null;
-				GameObject gameObject = null;
-				int index2 = 0;
+				GameObject trigger = null;
+				int trapTile = 0;
 				for (j = 0; j <= 8; j++)
 				{
 						shouldInsTrap = false;
-						// Range with ints excludes the upper bound, so num is 0..4 and the inner
-						// loop runs num+1 tiles.
-						num = UnityEngine.Random.Range(0, 5);
-						if (num > 0)
+						// Range with ints excludes the upper bound, so lastTile is 0..4 and the
+						// inner loop runs lastTile+1 tiles.
+						lastTile = UnityEngine.Random.Range(0, 5);
+						if (lastTile > 0)
 						{
-								// Chooses which tile of the segment gets a trap, 0..num. Segments
-								// with a single tile get no trap.
-								index2 = UnityEngine.Random.Range(0, num + 1);
+								// Chooses which tile of the segment gets a trap, 0..lastTile.
+								// Segments with a single tile get no trap.
+								trapTile = UnityEngine.Random.Range(0, lastTile + 1);
 								shouldInsTrap = true;
 						}
-						for (i = 0; i <= num; i++)
+						for (i = 0; i <= lastTile; i++)
 						{
 								// Values 3 or 4 out of 1..4 add an upper tile, about half the
 								// time.
-								int num2 = UnityEngine.Random.Range(1, 5);
-								if (num2 > 2)
+								int upperTileRoll = UnityEngine.Random.Range(1, 5);
+								if (upperTileRoll > 2)
 								{
 										instGameObject = ((GameObject) GameObject.Instantiate(textures[1], new Vector3(xPos + 0.5f, 0.7f, 0), Quaternion.Euler(0, 0, 0)));
 										instGameObject.transform.parent = endlessParent.transform;
 								}
-								if (shouldInsTrap && index2 == i)
+								if (shouldInsTrap && trapTile == i)
 						  {
 									// After 20 traps the next trap slot holds a checkpoint instead
 									// and the count restarts. shouldInsTrap stays set, and no tile
@@ -101,7 +101,7 @@ public class LevelCreator : MonoBehaviour
 										trapInstantiated = 0;
 									}
 								}
-								instGameObject = ((GameObject) GameObject.Instantiate(textures[index],
+								instGameObject = ((GameObject) GameObject.Instantiate(textures[groundTexture],
 								                                                      new Vector3(xPos, 0, 0), Quaternion.Euler(0, 0, 0)));
 								instGameObject.transform.parent = endlessParent.transform;
 								xPos++;
@@ -110,15 +110,15 @@ public class LevelCreator : MonoBehaviour
 						// block.
 						if (j == 4)
 						{
-								gameObject = ((GameObject) GameObject.Instantiate(triggerPrefab,
+								trigger = ((GameObject) GameObject.Instantiate(triggerPrefab,
 								                                                      new Vector3(xPos, 0, 0),
 								                                                      Quaternion.Euler(0, 0, 0)));
-								gameObject.transform.parent = endlessParent.transform;
+								trigger.transform.parent = endlessParent.transform;
 						}
-					gameObject = ((GameObject) GameObject.Instantiate(triggerScorePrefab,
+					trigger = ((GameObject) GameObject.Instantiate(triggerScorePrefab,
 					                                                      new Vector3(xPos + 0.5f, 0, 0),
 					                                                      Quaternion.Euler(0, 0, 0)));
-					gameObject.transform.parent = endlessParent.transform;
+					trigger.transform.parent = endlessParent.transform;
 						xPos++;
 				}
 		}
