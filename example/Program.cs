@@ -1,6 +1,6 @@
-// The host's part, what Unity and NGUI do around the scripts of src/: it builds the scene of
-// ../shared/GAME.md (placeholder content, no art) as Application.LoadLevel's loader, then reads the
-// player's commands from standard input, one a line, and runs the frames.
+// The host's part, what Unity and NGUI do around the scripts of src/: it builds the game's scene
+// (placeholder content, no art) as Application.LoadLevel's loader, then reads the player's
+// commands from standard input, one a line, and runs the frames.
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,4 +1,4 @@
-// The jobs of ../shared/GAME.md, each played through the example's scene and commands.
+// What the game does, each part played through the example's scene and commands.
 using System;
 using System.IO;
 using System.Linq;
